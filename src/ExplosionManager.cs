@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// This class has no members.
+/// </summary>
+public class ExplosionManager : MonoBehaviour {
+
+ 
+}
