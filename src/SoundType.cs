@@ -1,0 +1,5 @@
+// The sounds GDK_SFXController plays.
+public enum SoundType {
+	ButtonPressed,
+	VirtualItemPurchased
+}
