@@ -95,8 +95,9 @@ public class RB_AIManager : MonoBehaviour
     {
         Debug.Log("Rewarded video call back Received. You can give your rewards here !");
 
-        // Each completed video doubles the reward currently shown. Only the displayed text changes
-        // here; the saved coin total is not updated.
+        // Each completed video doubles the reward currently shown, and the extra coins are saved.
+        SaveData.Instance.Coins = SaveData.Instance.Coins + Reward;
+        GDK_SaveLoad.SaveProgress();
         Reward = Reward * 2;
         RewardCoins.text = Reward.ToString();
 
