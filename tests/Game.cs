@@ -30,5 +30,20 @@ static class Game {
 		return RB_AIManager.Instance;
 	}
 
+	// Starts a match with the saved top and waits until every ball moves.
+	public static RB_AIManager Match () {
+		Start();
+		Scene.Play();
+		Host.Advance(5.2f);
+		return RB_AIManager.Instance;
+	}
+
+	public static RB_Player Player => Scene.Selector.PlayerPrefabs.Single(p => p.activeSelf).GetComponent<RB_Player>();
+	public static RB_AI[] AIs => RB_AIManager.Instance.RB_AIs.OfType<RB_AI>().ToArray();
+
+	public static void Near (Vector3 expected, Vector3 actual, float within = 0.01f) {
+		Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");
+	}
+
 	public static bool[] ActivePlayers => Scene.Selector.PlayerPrefabs.Select(p => p.activeSelf).ToArray();
 }

@@ -18,9 +18,30 @@ public class SelectionTests {
 
 	[Fact]
 	public void ASavedUnlockListIsExtendedForNewTopsAndItsUnlocksKept () {
-		Game.Start(new SaveData { isTopUnlocked = { true, true }, CurrentTop = 1 });
+		Game.Start(new SaveData { isTopUnlocked = { true, true }, CurrentTop = 1, Vibration = false });
 		Assert.Equal(new[] { true, true, false }, SaveData.Instance.isTopUnlocked);
+		Assert.False(SaveData.Instance.Vibration);
 		Assert.Equal(new[] { false, true, false }, Game.ActivePlayers);
 		Assert.Equal("UNLOCKED", Scene.Selector.TopButtons[1].PriceText.text);
+	}
+
+	[Fact]
+	public void ATapChoosesAnUnlockedTopOrBuysALockedOneAndBothAreKeptAfterARestart () {
+		Game.Start(new SaveData { isTopUnlocked = { true, false, false }, Coins = 600 });
+		var buttons = Scene.Selector.TopButtons;
+		buttons[2].OnClickTop();
+		Assert.Equal(600, SaveData.Instance.Coins);
+		Assert.Equal("1000", buttons[2].PriceText.text);
+		buttons[1].OnClickTop();
+		Assert.Equal(new[] { false, true, false }, buttons.Select(b => b.Highlight.activeSelf));
+		Assert.Equal(new[] { true, true, false }, SaveData.Instance.isTopUnlocked);
+		Assert.Equal("VirtualItemPurchased", GDK_SFXController.Instance.Source.clip.name);
+		Assert.Equal(new[] { true, false, false }, Game.ActivePlayers);
+		buttons[1].OnClickTop();
+		Assert.Equal(new[] { false, true, false }, Game.ActivePlayers);
+		Game.Restart();
+		Assert.Equal(100, SaveData.Instance.Coins);
+		Assert.Equal(new[] { true, true, false }, SaveData.Instance.isTopUnlocked);
+		Assert.Equal(new[] { false, true, false }, Game.ActivePlayers);
 	}
 }
