@@ -100,12 +100,11 @@ public class RB_AI : RB_Collision
     void GetNearestTarget(Transform seeker)
     {
         Target = null;
+        // The nearest unclaimed rival within 1000 is the target, and only it is claimed.
+        closestDist = 1000f;
+        RB_Collision nearest = null;
         for (int i = 0; i < RB_AIManager.Instance.RB_AIs.Count; i++)
         {
-            // Because this is reset on every pass, any unclaimed rival closer than 1000 replaces
-            // the earlier pick, so the last one in list order wins rather than the nearest. Every
-            // rival picked along the way is also left marked Occupied.
-            closestDist = 1000f;
             float dis = 0;
             if (seeker != null && RB_AIManager.Instance.RB_AIs[i].m_Transform != null)
             {
@@ -117,11 +116,16 @@ public class RB_AI : RB_Collision
             {
                 closestDist = dis;
                 Target = RB_AIManager.Instance.RB_AIs[i].m_Transform;
-                RB_AIManager.Instance.RB_AIs[i].Occupied = true;
+                nearest = RB_AIManager.Instance.RB_AIs[i];
 
 
             }
 
+        }
+
+        if (nearest != null)
+        {
+            nearest.Occupied = true;
         }
 
 
@@ -132,8 +136,8 @@ public class RB_AI : RB_Collision
     {
 
         RandomTarget = true;
-        // This picks from all AISpawns, not only the spawn points of the active arena.
-        Target = RB_AIManager.Instance.AISpawns[UnityEngine.Random.Range(0, RB_AIManager.Instance.AISpawns.Length)];
+        // The active arena's seven spawn points start at spawnvalue.
+        Target = RB_AIManager.Instance.AISpawns[UnityEngine.Random.Range(RB_AIManager.Instance.spawnvalue, RB_AIManager.Instance.spawnvalue + 7)];
 
 
     }

@@ -112,7 +112,7 @@ public class RB_AIManager : MonoBehaviour
     {
         envNum = UnityEngine.Random.Range(0, Arenas.Length);
     }
-    int spawnvalue = 0;
+    internal int spawnvalue = 0;
     private void ActivateEnv()
     {
 
@@ -170,10 +170,10 @@ public class RB_AIManager : MonoBehaviour
             Destroy(Go);
         }
 
-        // The Range upper bound is exclusive, so only the first six of the arena's seven spawn
-        // points can receive a power-up. Only one power-up exists at a time; the previous one is
+        // The Range upper bound is exclusive, so spawnvalue + 7 lets any of the arena's seven spawn
+        // points receive a power-up. Only one power-up exists at a time; the previous one is
         // destroyed.
-        Go = Instantiate(PowerUps[UnityEngine.Random.Range(0, PowerUps.Length)], AISpawns[UnityEngine.Random.Range(spawnvalue, spawnvalue + 6)].position, Quaternion.identity);
+        Go = Instantiate(PowerUps[UnityEngine.Random.Range(0, PowerUps.Length)], AISpawns[UnityEngine.Random.Range(spawnvalue, spawnvalue + 7)].position, Quaternion.identity);
         if (!Go.activeSelf)
         {
             Go.SetActive(true);

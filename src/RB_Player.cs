@@ -18,8 +18,13 @@ public class RB_Player : RB_Collision
         m_Rigidbody = GetComponent<Rigidbody>();
         speed = 10f;
         m_Audio = GetComponent<AudioSource>();
-        p_event.Player_t = m_Transform;
         
+    }
+
+    // The drag panel turns this ball each time it becomes the active player, not only the first time.
+    void OnEnable()
+    {
+        p_event.Player_t = transform;
     }
 
    

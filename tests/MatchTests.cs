@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -49,6 +50,18 @@ public class MatchTests {
 	}
 
 	[Fact]
+	public void TheDragTurnsTheChosenBallAfterTheTopsWereChanged () {
+		Game.Start(new SaveData { isTopUnlocked = { true, true, false } });
+		Scene.Selector.TopButtons[1].OnClickTop();
+		Host.Advance(0.1f);
+		Scene.Selector.TopButtons[0].OnClickTop();
+		Scene.Play();
+		Host.Advance(5.2f);
+		Scene.Drag(new Vector2(0f, 0f), new Vector2(1f, -1f));
+		Game.Near(new Vector3(0.7071f, 0f, -0.7071f), Game.Player.transform.forward);
+	}
+
+	[Fact]
 	public void EachAIHasATargetAndDrivesThroughItsAgent () {
 		Game.Match();
 		var from = Game.AIs.Select(ai => ai.transform.position).ToArray();
@@ -68,6 +81,38 @@ public class MatchTests {
 		ai.transform.position = ai.Target.position;
 		Host.Advance(0.02f);
 		Assert.True(ai.Target.GetComponent<RB_Collision>());
+	}
+
+	[Fact]
+	public void AnAIChasesTheNearestUnclaimedRivalAndClaimsOnlyIt () {
+		var m = Game.Match();
+		var ais = Game.AIs;
+		for (int i = 0; i < m.RB_AIs.Count; i++) {
+			m.RB_AIs[i].transform.position = new Vector3(0f, 0f, 5f + i);
+			m.RB_AIs[i].Occupied = false;
+		}
+		ais[0].transform.position = Vector3.zero;
+		ais[1].transform.position = new Vector3(0f, 0f, 1f);
+		ais[1].Occupied = true;
+		ais[2].transform.position = new Vector3(0f, 0f, 2f);
+		ais[0].gameObject.SendMessage("GetNearestTarget", ais[0].transform);
+		Assert.Equal(ais[2].transform, ais[0].Target);
+		Assert.Equal(new[] { ais[1], ais[2] }, m.RB_AIs.Where(b => b.Occupied));
+	}
+
+	[Fact]
+	public void AIsAndPowerUpsUseAllSevenSpawnPointsOfTheActiveArenaOnly () {
+		var m = Game.Match();
+		var arena = m.Arenas.Single(a => a.activeSelf).transform;
+		var spots = new HashSet<Vector3>();
+		for (int i = 0; i < 200; i++) {
+			Game.AIs[0].gameObject.SendMessage("GetRandomSpawn");
+			Assert.Equal(arena, Game.AIs[0].Target.parent);
+			m.gameObject.SendMessage("SpawnPowers");
+			spots.Add(Scene.PowerUps.Select(p => GameObject.FindGameObjectWithTag(p.tag)).Single(g => g).transform.position);
+		}
+		Assert.Equal(7, spots.Count);
+		Assert.All(spots, s => Assert.Contains(s, m.AISpawns.Where(t => t.parent == arena).Select(t => t.position)));
 	}
 
 	[Fact]
