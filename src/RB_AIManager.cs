@@ -308,6 +308,7 @@ public class RB_AIManager : MonoBehaviour
         CurrentState = GameState.GameLoose;
         GameComplete.SetActive(true);
         GameLooseObj.SetActive(true);
+        CancelInvoke("SpawnPowers");
         // An empty killer name means the player left the arena without touching a rival first.
         if (killer != string.Empty)
         {

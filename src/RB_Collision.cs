@@ -56,7 +56,9 @@ public class RB_Collision : MonoBehaviour
 
             }
 
-            // Steering is suspended briefly so that the push can play out before movement resumes.
+            // Steering is suspended briefly so that the push can play out before movement resumes;
+            // a new bump restarts the wait.
+            CancelInvoke("ResumeAutoMove");
             Invoke("ResumeAutoMove", 0.4f);
 
 
