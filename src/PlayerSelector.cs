@@ -45,10 +45,10 @@ public class PlayerSelector : MonoBehaviour {
 		// up its properties.
 		for (int i = 0; i < PlayerPrefabs.Length; i++)
 		{
-			GameObject temp = Instantiate(TopPrefab, TopParent);
-			temp.transform.localScale = new Vector3(1f, 1f, 1f);
-			TopButtons.Add(temp.GetComponent<Table>());
-			temp.GetComponent<Table>().SetProperties(Tops[i], i, null, this);
+			GameObject topButton = Instantiate(TopPrefab, TopParent);
+			topButton.transform.localScale = new Vector3(1f, 1f, 1f);
+			TopButtons.Add(topButton.GetComponent<Table>());
+			topButton.GetComponent<Table>().SetProperties(Tops[i], i, null, this);
 
 		}
 	}

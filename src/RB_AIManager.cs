@@ -72,7 +72,7 @@ public class RB_AIManager : MonoBehaviour
     public int Pockets;
     public int Reward;
 
-    GameObject Go;
+    GameObject SpawnedPowerUp;
 
     private void GetRandomNames()
     {
@@ -165,18 +165,18 @@ public class RB_AIManager : MonoBehaviour
 
     void SpawnPowers()
     {
-        if (Go != null)
+        if (SpawnedPowerUp != null)
         {
-            Destroy(Go);
+            Destroy(SpawnedPowerUp);
         }
 
         // The Range upper bound is exclusive, so spawnvalue + 7 lets any of the arena's seven spawn
         // points receive a power-up. Only one power-up exists at a time; the previous one is
         // destroyed.
-        Go = Instantiate(PowerUps[UnityEngine.Random.Range(0, PowerUps.Length)], AISpawns[UnityEngine.Random.Range(spawnvalue, spawnvalue + 7)].position, Quaternion.identity);
-        if (!Go.activeSelf)
+        SpawnedPowerUp = Instantiate(PowerUps[UnityEngine.Random.Range(0, PowerUps.Length)], AISpawns[UnityEngine.Random.Range(spawnvalue, spawnvalue + 7)].position, Quaternion.identity);
+        if (!SpawnedPowerUp.activeSelf)
         {
-            Go.SetActive(true);
+            SpawnedPowerUp.SetActive(true);
         }
     }
 
@@ -231,17 +231,15 @@ public class RB_AIManager : MonoBehaviour
     IEnumerator Spawner()
     {
 
-        bool targetType = UnityEngine.Random.value > 0.5f;
-
-        int temp = spawnvalue;
+        int spawnIndex = spawnvalue;
 
         // AICount must not exceed AIPrefabs, ShuffledNames, or the seven spawn points starting at
         // spawnvalue.
         for (int i = 0; i < AICount; i++)
         {
 
-            GameObject obj = Instantiate(AIPrefabs[i], AISpawns[temp].position, AISpawns[temp].rotation);
-            temp = temp + 1;
+            GameObject obj = Instantiate(AIPrefabs[i], AISpawns[spawnIndex].position, AISpawns[spawnIndex].rotation);
+            spawnIndex = spawnIndex + 1;
 
             obj.name = ShuffledNames[i];
 
