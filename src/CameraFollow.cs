@@ -19,9 +19,7 @@ public class CameraFollow : MonoBehaviour {
 		if (Target) {
 			// The camera is held at the target's position minus targetOffset and eased toward it
 			// each physics step, with SmoothDamp scaling how quickly it catches up.
-			Vector3 tempPos = Target.position - targetOffset;
-			Vector3 newPos = Vector3.Lerp (Self.position, tempPos, Time.deltaTime * SmoothDamp);
-			Self.position = newPos;
+			Self.position = Vector3.Lerp (Self.position, Target.position - targetOffset, Time.deltaTime * SmoothDamp);
 		}
 	}
 

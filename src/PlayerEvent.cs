@@ -25,11 +25,7 @@ public class PlayerEvent : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		Vector3 pos = PositionWithEventData(eventData);
-		Vector3 newD = pos - startPoint;
-
-
-		DoRotate(newD);
+		DoRotate(PositionWithEventData(eventData) - startPoint);
 
 	}
 
@@ -64,7 +60,7 @@ public class PlayerEvent : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			return;
 		// Atan only covers -90 to 90 degrees, so a downward drag needs 180 added. A drag of (1,
 		// -1) gives -45, which becomes 135.
-		float angle = Mathf.Atan(d.x/d.y) * 180/Mathf.PI;
+		float angle = Mathf.Atan(d.x/d.y) * Mathf.Rad2Deg;
 		if (d.y < 0)
 			angle += 180f;
 		
